@@ -210,10 +210,9 @@ public class AnimalsScene : SceneBase
 			else
 				sfxAudio.loop = false;
 			
-			// As in MainMenu, Random.Range excludes innerCount, so index 0 is never picked and a
-			// single match throws.
+			// As in MainMenu, Random.Range excludes innerCount, so any match can be picked.
 			if(randomize)
-			sfxAudio.clip = newPak[UnityEngine.Random.Range(1,innerCount)];
+			sfxAudio.clip = newPak[UnityEngine.Random.Range(0,innerCount)];
 			else
 			sfxAudio.clip = newPak[0];
 			
@@ -235,7 +234,7 @@ public class AnimalsScene : SceneBase
 					sfxAudioTwo.loop = false;
 				
 				if(randomize)
-				sfxAudioTwo.clip = newPak[UnityEngine.Random.Range(1,innerCount)];
+				sfxAudioTwo.clip = newPak[UnityEngine.Random.Range(0,innerCount)];
 				else
 				sfxAudioTwo.clip = newPak[0];
 				
@@ -254,7 +253,7 @@ public class AnimalsScene : SceneBase
 					sfxAudioThree.loop = false;
 				
 				if(randomize)
-				sfxAudioThree.clip = newPak[UnityEngine.Random.Range(1,innerCount)];
+				sfxAudioThree.clip = newPak[UnityEngine.Random.Range(0,innerCount)];
 				else
 				sfxAudioThree.clip = newPak[0];
 				

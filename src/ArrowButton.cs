@@ -3,7 +3,7 @@ using System.Collections;
 
 public class ArrowButton : MonoBehaviour {
 
-	public CapeVideoDLC.Touchable btn;
+	public Touchable btn;
 	FlashMovieClip fmc;
 	// Use this for initialization
 	void Start () {
@@ -20,7 +20,7 @@ public class ArrowButton : MonoBehaviour {
 		fmc.play("appear");
 	}
 
-	void HandleOnTouchUp (CapeVideoDLC.Touchable t, bool hasbeendragging)
+	void HandleOnTouchUp (Touchable t)
 	{
 		btn.GetComponent<FlashMovieClip>().play("release");
 		// Started by name so it can wait for the release animation before loading.
@@ -28,7 +28,7 @@ public class ArrowButton : MonoBehaviour {
 	}
 
 	
-	void HandleOnTouchDown (CapeVideoDLC.Touchable t)
+	void HandleOnTouchDown (Touchable t)
 	{
 		btn.GetComponent<FlashMovieClip>().play("press");
 	}

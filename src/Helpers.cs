@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using pumpkin.display;
-using pumpkin.geom;
 using pumpkin.swf;
 using pumpkin.events;
 

@@ -2,12 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using pumpkin.display;
-using pumpkin.text;
 using pumpkin.events;
-using pumpkin.events.helpers;
-using pumpkin.geom;
 using pumpkin.swf;
-using pumpkin.utils;
 using pumpkin.tweener;
 
 public class MainGame : MonoBehaviour
@@ -1098,7 +1094,7 @@ public class MainGame : MonoBehaviour
                 sfxAudio.loop = false;
 
             if (randomize == true)
-                sfxAudio.clip = clipArray[Random.Range(1, currentClip)];
+                sfxAudio.clip = clipArray[Random.Range(0, currentClip)];
             else
                 sfxAudio.clip = clipArray[0];
 
@@ -1118,7 +1114,7 @@ public class MainGame : MonoBehaviour
                 sfxAudioTwo.loop = false;
 
             if (randomize == true)
-                sfxAudioTwo.clip = clipArray[Random.Range(1, currentClip)];
+                sfxAudioTwo.clip = clipArray[Random.Range(0, currentClip)];
             else
                 sfxAudioTwo.clip = clipArray[0];
 
@@ -1138,7 +1134,7 @@ public class MainGame : MonoBehaviour
                 sfxAudioThree.loop = false;
 
             if (randomize == true)
-                sfxAudioThree.clip = clipArray[Random.Range(1, currentClip)];
+                sfxAudioThree.clip = clipArray[Random.Range(0, currentClip)];
             else
                 sfxAudioThree.clip = clipArray[0];
 
@@ -1318,7 +1314,7 @@ public class MainGame : MonoBehaviour
         if (CrossPromotionController.Instance.IsActive || gameState == eGameState.ActorEntering)
             return;
 
-        helpers.playFrameLabel("down", mcBtn);
+        StartCoroutine(helpers.playFrameLabel("down", mcBtn));
 
         StartCoroutine(ResetActorButton(mcBtn));
         iCurrentPeekIdx = peekIdx;
@@ -1329,7 +1325,7 @@ public class MainGame : MonoBehaviour
     private IEnumerator ResetActorButton(MovieClip mc)
     {
         yield return new WaitForSeconds(0.5f);
-        helpers.playFrameLabel("up", mc);
+        StartCoroutine(helpers.playFrameLabel("up", mc));
     }
 
     private float selActSliX;

@@ -174,11 +174,11 @@ public class MainMenu : MonoBehaviour
             btnEfxAudio.pitch = 1.0f;
         }
 
-        // Random.Range(int, int) excludes the upper bound, so with 3 matches this picks index 1 or
-        // 2 and index 0 is never chosen.
+        // Random.Range(int, int) excludes the upper bound, so with 3 matches this picks index 0, 1
+        // or 2.
         if (randomize)
         {
-            btnEfxAudio.clip = newPak[UnityEngine.Random.Range(1, innerCount)];
+            btnEfxAudio.clip = newPak[UnityEngine.Random.Range(0, innerCount)];
         }
         else
         {
@@ -212,9 +212,10 @@ public class MainMenu : MonoBehaviour
         if (CrossPromotionController.Instance != null)
         {
             // While the cross-promotion panel is open or asleep, the start button does nothing,
-            // and isstarting stays true.
+            // and isstarting is cleared so a later tap works.
             if (CrossPromotionController.Instance.IsActive || CrossPromotionController.Instance.IsSleeping)
             {
+                isstarting = false;
                 yield break;
             }
             CrossPromotionController.Instance.Hide();
@@ -240,13 +241,16 @@ public class MainMenu : MonoBehaviour
 
     IEnumerator seqStartAnimals()
     {
-        // isstartinganimali is never set to true, so this guard never stops a repeat tap.
+        // A second tap on animalsAll while the sequence runs would otherwise load the level twice.
         if(isstartinganimali) yield break;
+
+        isstartinganimali = true;
 
         if (CrossPromotionController.Instance != null)
         {
             if (CrossPromotionController.Instance.IsActive || CrossPromotionController.Instance.IsSleeping)
             {
+                isstartinganimali = false;
                 yield break;
             }
         }
@@ -416,10 +420,11 @@ public class MainMenu : MonoBehaviour
 
         if (CrossPromotionController.Instance != null)
         {
-            // If the panel is open or asleep the sequence stops here with isdoing still true, so
-            // later TV taps are ignored.
+            // If the panel is open or asleep the sequence stops here and clears isdoing, so a
+            // later TV tap works.
             if (CrossPromotionController.Instance.IsActive || CrossPromotionController.Instance.IsSleeping)
             {
+                isdoing = false;
                 yield break;
             }
             CrossPromotionController.Instance.Hide();

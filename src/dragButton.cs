@@ -1,6 +1,5 @@
 using System.Xml.XPath;
 using UnityEngine;
-using LibUniSWF;
 
 
 public class dragButton : MonoBehaviour

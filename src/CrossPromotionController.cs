@@ -6,10 +6,9 @@ using System.Xml;
 using System.Xml.Linq;
 using System.Xml.XPath;
 using UnityEngine;
-using LibUniSWF;
 
 
-public class crossPromotionController : MonoBehaviour
+public class CrossPromotionController : MonoBehaviour
 {
 	public Vector3 offScreenPos;
 	
@@ -66,15 +65,28 @@ public class crossPromotionController : MonoBehaviour
 		killApp,
 	}
 	
-	private static crossPromotionController instance;
+	private static CrossPromotionController instance;
 	
-	public static crossPromotionController Instance
+	public delegate void CrossPromoActivatedHandler(bool activated);
+	public event CrossPromoActivatedHandler OnCrossPromoActivated;
+	
+	public bool IsActive
+	{
+		get { return CrossPromotionSettings.isActive; }
+	}
+	
+	public bool IsSleeping
+	{
+		get { return killDialogOn; }
+	}
+	
+	public static CrossPromotionController Instance
 	{
 		get
 		{
 			if (instance == null)
 			{
-				instance = new GameObject("crossPromotionController").AddComponent<crossPromotionController>();
+				instance = new GameObject("crossPromotionController").AddComponent<CrossPromotionController>();
 			}
 
 			return instance;
@@ -324,7 +336,7 @@ public class crossPromotionController : MonoBehaviour
 		
 	}
 	
-	public void show()
+	public void Show()
 	{
 		if (mcSplashBanner.isPlaying || mcSplashBanner.currentFrameLabel == "splash_on")
 		{
@@ -334,7 +346,7 @@ public class crossPromotionController : MonoBehaviour
 		StartCoroutine("startIt");
 	}
 	
-	public void hide()
+	public void Hide()
 	{
 		if(CrossPromotionSettings.isActive)
 		{
@@ -355,6 +367,10 @@ public class crossPromotionController : MonoBehaviour
 				CrossPromotionSettings.isActive = false;
 			}else{
 				CrossPromotionSettings.isActive = true;
+			}
+			if((currentPage == eCurrentPage.none || lastPage == eCurrentPage.none) && OnCrossPromoActivated != null)
+			{
+				OnCrossPromoActivated(CrossPromotionSettings.isActive);
 			}
 			lastPage = currentPage;
 		}

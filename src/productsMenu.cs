@@ -1,0 +1,11 @@
+/// <summary>
+/// The products page.
+/// </summary>
+public class productsMenu : crossPromotionPage
+{
+	public override void setXmlUnparsed(string xmlUnparsed)
+	{
+		base.setXmlUnparsed(xmlUnparsed);
+		CrossPromotionController.Instance.productsReady = true;
+	}
+}

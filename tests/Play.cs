@@ -1,0 +1,55 @@
+// Runs the game from host/'s start on typed commands and keeps what it printed.
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class Play
+{
+	readonly StringWriter output = new StringWriter();
+
+	protected Play()
+	{
+		PlayerLoop.Out = output;
+		PlayerPrefs.DeleteAll();
+		Application.persistentDataPath = Directory.CreateTempSubdirectory("circus").FullName;
+		Random.seed = 1;
+	}
+
+	/// <summary>Boots into the menu (or another scene) and runs the commands; returns what was printed since.</summary>
+	protected string Start(string scene, params string[] commands)
+	{
+		return Do(() =>
+		{
+			Host.Boot();
+			if (scene != "mainmenu") PlayerLoop.LoadScene(scene);
+		}, commands);
+	}
+
+	protected string Do(params string[] commands) { return Do(null, commands); }
+
+	string Do(System.Action first, string[] commands)
+	{
+		int from = output.ToString().Length;
+		if (first != null) first();
+		foreach (string c in commands) Host.Execute(c);
+		string printed = output.ToString().Substring(from);
+		Assert.True(PlayerLoop.ExceptionCount == 0, output.ToString());
+		return printed;
+	}
+
+	protected static T Field<T>(object o, string name)
+	{
+		for (System.Type t = o.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			if (f != null) return (T)f.GetValue(o);
+		}
+		throw new System.ArgumentException(name);
+	}
+
+	protected static T Find<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
+}
