@@ -102,7 +102,7 @@ public static class Host
 		if (point == null) { PlayerLoop.Log("nothing named " + name + " here"); return; }
 		Input.SetTouch(point.Value, TouchPhase.Began);
 		PlayerLoop.Step();
-		for (int i = 1; i < Mathf.RoundToInt(seconds * 60f); i++)
+		for (int i = 0; i <= Mathf.RoundToInt(seconds * 60f); i++)
 		{
 			Input.SetTouch(point.Value, TouchPhase.Stationary);
 			PlayerLoop.Step();

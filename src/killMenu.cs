@@ -11,6 +11,7 @@ public class killMenu : MonoBehaviour
 	{
 		killText.text = text;
 		gameObject.SetActive(true);
+		print("Kill dialog: " + text);
 	}
 
 	void OnMouseUp()

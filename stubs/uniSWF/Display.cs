@@ -61,6 +61,7 @@ namespace pumpkin.display
 		public bool mouseEnabled = true;
 		public DisplayObjectContainer parent { get; internal set; }
 		internal override EventDispatcher Parent { get { return parent; } }
+		internal bool OnStage { get { return this is Stage || (parent != null && parent.OnStage); } }
 		internal virtual void Advance() { }
 	}
 
@@ -167,10 +168,10 @@ namespace pumpkin.display
 		public int getCurrentFrame() { return current; }
 		public string currentLabel { get { return labels.Where(l => l.Key <= current).Select(l => l.Value).LastOrDefault(); } }
 
-		/// <summary>Starts the timeline; a named clip that starts is printed, as the player sees it move.</summary>
+		/// <summary>Starts the timeline; a clip on the stage that starts is printed, as the player sees it move.</summary>
 		public void play()
 		{
-			if (!isPlaying && name != "") PlayerLoop.Log("anim " + name + ": " + (currentLabel ?? "frame " + current));
+			if (!isPlaying && OnStage) PlayerLoop.Log("anim " + name + ": " + (currentLabel ?? "frame " + current));
 			isPlaying = true;
 		}
 		public void stop() { isPlaying = false; }
