@@ -43,6 +43,7 @@ public static class Host
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		}
 		PlayerLoop.LoadScene("mainmenu");
+		PlayerLoop.Step();
 	}
 
 	public static void Execute(string line)

@@ -26,6 +26,7 @@ public abstract class Play
 		{
 			Host.Boot();
 			if (scene != "mainmenu") PlayerLoop.LoadScene(scene);
+			PlayerLoop.Step();
 		}, commands);
 	}
 
@@ -40,6 +41,27 @@ public abstract class Play
 		Assert.True(PlayerLoop.ExceptionCount == 0, output.ToString());
 		return printed;
 	}
+
+	/// <summary>The three guests of the ticket booth, each paying and walking in.</summary>
+	protected static readonly string[] Booth = {
+		"wait 2", "tap mc_coin_pile", "wait 2", "tap mc_ticket", "wait 2",
+		"wait 2", "tap mc_coin_pile", "wait 2", "tap mc_ticket", "wait 2",
+		"wait 2", "tap mc_coin_pile", "wait 2", "tap mc_ticket", "wait 4" };
+
+	/// <summary>An actor from the slide, then one of its acts.</summary>
+	protected static string[] Act(string actorButton, string actButton)
+	{
+		return new[] { "tap selectGui/" + actorButton, "wait 1", "tap " + actButton };
+	}
+
+	/// <summary>Runs frames until the condition holds, at most the given seconds.</summary>
+	protected static void Until(System.Func<bool> condition, float seconds = 60)
+	{
+		for (int i = 0; i < seconds * 60 && !condition(); i++) PlayerLoop.Step();
+		Assert.True(condition());
+	}
+
+	protected static string State(MainGame game) { return Field<object>(game, "gameState").ToString(); }
 
 	protected static T Field<T>(object o, string name)
 	{
