@@ -9,7 +9,7 @@ public sealed class ConfigServer : IDisposable
 {
 	readonly HttpListener listener = new HttpListener();
 	readonly string root;
-	public int Requests;
+	public int ConfigRequests;
 
 	public ConfigServer(int killSwitch, int maxAge)
 	{
@@ -30,7 +30,7 @@ public sealed class ConfigServer : IDisposable
 			{
 				HttpListenerContext c;
 				try { c = listener.GetContext(); } catch (Exception) { return; }
-				Interlocked.Increment(ref Requests);
+				if (c.Request.Url.AbsolutePath == "/config.xml") Interlocked.Increment(ref ConfigRequests);
 				string file = Path.Combine(resources, c.Request.Url.AbsolutePath.TrimStart('/'));
 				byte[] body = c.Request.Url.AbsolutePath == "/config.xml" ? System.Text.Encoding.UTF8.GetBytes(config)
 					: File.Exists(file) ? File.ReadAllBytes(file) : new byte[0];
