@@ -77,6 +77,30 @@ public class ActTests : Play
 	}
 
 	[Fact]
+	public void AVersionActSwitchesItsVersionOnEachTap()
+	{
+		MovieClip act = StartAct("mc_btn_elefant_ACT_01", "mc_enter_elefant/mc_btn_elefant_ACT_02");
+		MovieClip version = (MovieClip)act.getChildByName("mc_version");
+		Do("wait 0.1", "tap " + act.name);
+		Assert.Equal("ver02", version.currentLabel);
+		Do("tap " + act.name);
+		Assert.Equal("ver01", version.currentLabel);
+	}
+
+	[Fact]
+	public void TheElephantSwingsWiderWithEachTapUntilItsTimeIsUp()
+	{
+		StartAct("mc_btn_elefant_ACT_01", "mc_enter_elefant/mc_btn_elefant_ACT_03");
+		Do("wait 0.1", "wait 0.034");
+		float untapped = Field<float>(game, "currentAngleElephantAct3");
+		MovieClip act = StartAct("mc_btn_elefant_ACT_01", "mc_enter_elefant/mc_btn_elefant_ACT_03");
+		Do("wait 0.1", "tap " + act.name);
+		Assert.Equal(untapped + System.Math.Sign(untapped) * 2.5f, Field<float>(game, "currentAngleElephantAct3"), 3);
+		Assert.DoesNotContain("sound: applause", Do("wait 11"));
+		Assert.Contains("sound: applause", Do("wait 1"));
+	}
+
+	[Fact]
 	public void TheLinedancerJumpsBetweenTheCopiesOfItsIdle()
 	{
 		MovieClip act = StartAct("mc_btn_LineDanser_ACT_02", "mc_btn_linedanser_ACT_01");

@@ -33,6 +33,7 @@ public sealed class ConfigServer : IDisposable
 				if (c.Request.Url.AbsolutePath == "/config.xml") Interlocked.Increment(ref ConfigRequests);
 				string file = Path.Combine(resources, c.Request.Url.AbsolutePath.TrimStart('/'));
 				byte[] body = c.Request.Url.AbsolutePath == "/config.xml" ? System.Text.Encoding.UTF8.GetBytes(config)
+					: file.EndsWith("applinks.xml") ? System.Text.Encoding.UTF8.GetBytes(File.ReadAllText(file).Replace("<icon>icon<", "<icon>" + root + "icon.png<"))
 					: File.Exists(file) ? File.ReadAllBytes(file) : new byte[0];
 				c.Response.StatusCode = body.Length > 0 ? 200 : 404;
 				c.Response.AddHeader("Cache-Control", "public, max-age=" + maxAge);

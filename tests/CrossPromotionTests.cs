@@ -16,6 +16,7 @@ public class CrossPromotionTests : Play
 			Assert.Equal(5, PlayerPrefs.GetInt("maxAge"));
 			Assert.Contains(server.ConfigUrl.Replace("config.xml", "info.xml"), File.ReadAllText(Path.Combine(Application.persistentDataPath, "config.xml")));
 			Assert.Equal(2, server.ConfigRequests);
+			Assert.Equal(File.ReadAllBytes(Path.Combine(System.AppContext.BaseDirectory, "Resources", "icon.png")), ((Texture2D)GameObject.Find("splashIcon").renderer.material.mainTexture).bytes);
 
 			Host.Boot(server.ConfigUrl);
 			seen = Do("wait 4");

@@ -24,6 +24,7 @@ public abstract class Play
 	{
 		return Do(() =>
 		{
+			Random.seed = 1;
 			Host.Boot();
 			if (scene != "mainmenu") PlayerLoop.LoadScene(scene);
 			PlayerLoop.Step();

@@ -165,7 +165,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Runs engine-called code; an exception is logged as the engine logs it.</summary>
-		public static void Guard(Action a)
+		internal static void Guard(Action a)
 		{
 			try { a(); }
 			catch (Exception e)
