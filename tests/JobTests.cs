@@ -149,13 +149,19 @@ public class JobTests : Play
 		Assert.Equal("About the circus\nSell tickets to the guests, then choose the acts of the show.", Find<TextMesh>("gob_informationMenu_entry0").text);
 		Vector3 shown = GameObject.Find("gob_informationMenu").transform.position;
 		Assert.Equal(new Vector3(10000, 200, 0), shown);
+		Assert.Equal("down", Find<FlashMovieClip>("mc_btnInformation").currentFrameLabel);
 		Do("tap mc_btnProductsMenu");
+		Assert.Equal("down", Find<FlashMovieClip>("mc_btnInformation").currentFrameLabel);
+		Assert.Equal("up", Find<FlashMovieClip>("mc_btnProductsMenu").currentFrameLabel);
 		Assert.Equal(shown, GameObject.Find("gob_productsMenu").transform.position);
+		Assert.Equal("Circus book\nThe circus animals in a picture book.", Find<TextMesh>("gob_productsMenu_entry0").text);
 		Assert.NotEqual(shown, GameObject.Find("gob_informationMenu").transform.position);
 		Do("tap mc_btnMoreAppsMenu", "drag gob_moreAppsMenu_entry1 mc_btnMoreAppsMenu", "wait 1");
 		Assert.True(GameObject.Find("appList").transform.position.y > 200);
 		seen = Do("tap mc_btnMoreGamesClose", "wait 1");
 		Assert.Contains("sound: cp_button2", seen);
+		Assert.False(GameObject.Find("mc_moreGames"));
+		Assert.Equal("splash_on", Find<FlashMovieClip>("mc_splashBanner").currentFrameLabel);
 		Assert.Contains("anim TVButtonHolder: enter", seen);
 	}
 

@@ -21,7 +21,6 @@ namespace UnityEngine
 
 		public static TextWriter Out = Console.Out;
 		public static int ExceptionCount;
-		public static event Action<string> SceneLoaded;
 
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 
@@ -63,7 +62,6 @@ namespace UnityEngine
 				awakeQueue = null;
 				foreach (MonoBehaviour b in queued) if (b.gameObject.activeInHierarchy) Wake(b);
 			}
-			if (SceneLoaded != null) SceneLoaded(name);
 		}
 
 		/// <summary>One frame: input, Start, Update, coroutines, then a requested level load.</summary>

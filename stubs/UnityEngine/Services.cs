@@ -104,7 +104,7 @@ namespace UnityEngine
 	public static class Resources
 	{
 		/// <summary>The Resources folder of the game's files; host/ copies src/Resources beside itself.</summary>
-		public static string folder = Path.Combine(AppContext.BaseDirectory, "Resources");
+		static readonly string folder = Path.Combine(AppContext.BaseDirectory, "Resources");
 
 		public static Object Load(string path)
 		{
