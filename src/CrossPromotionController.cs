@@ -475,6 +475,7 @@ public class CrossPromotionController : MonoBehaviour
 	private void onKillDialogClose()
 	{
 		killDialogOn = false;
+		CrossPromotionSettings.isActive = false;
 	}
 	
 	private void onMoreGamesClose()

@@ -166,7 +166,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void KillSwitchFromTheServerPutsTheGameToSleep()
+	public void KillSwitchFromTheServerPutsTheGameToSleepUntilItsDialogCloses()
 	{
 		using (ConfigServer server = new ConfigServer(1, 3))
 		{
@@ -177,6 +177,8 @@ public class JobTests : Play
 			AudioSource music = Field<AudioSource>(Find<musicPlayerScript>("musicPlayer(Clone)"), "musicAudio");
 			Assert.Equal(0f, music.volume);
 			Assert.True(CrossPromotionController.Instance.IsSleeping);
+			seen = Do("tap gobKillDialog", "tap Billetluge", "wait 2");
+			Assert.Contains("analytics: Game Started\nscene: Game", seen);
 		}
 	}
 
