@@ -1,6 +1,7 @@
 // Stand-in for FlashMovieClip, the component that plays Flash animations on scene objects, and
 // its TubeEvent. The animations are blank placeholders named by label: each lasts the frames that
-// host/ gives it (SetLength), or DefaultLength. Every animation that starts is printed.
+// host/ gives it (SetLength), or DefaultLength. Every animation that starts is printed, and so is a
+// jump to a label the clip does not show.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -89,7 +90,11 @@ public class FlashMovieClip : MonoBehaviour
 	public void playQueued(string label) { playQueued(label, false); }
 	public void playQueued(string label, bool loop) { queue.Add(new KeyValuePair<string, bool>(label, loop)); }
 
-	public void gotoAndStop(string label) { gotoAndStop(StartOf(label)); }
+	public void gotoAndStop(string label)
+	{
+		if (label != currentFrameLabel) PlayerLoop.Log("anim " + name + ": " + label);
+		gotoAndStop(StartOf(label));
+	}
 	public void gotoAndStop(int frameNumber)
 	{
 		frame = frameNumber;

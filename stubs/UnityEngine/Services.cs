@@ -193,8 +193,18 @@ namespace UnityEngine
 		public Material material = new Material();
 	}
 
+	/// <summary>A text on screen: a text that is set is printed, its line breaks shown as " / ".</summary>
 	public class TextMesh : Component
 	{
-		public string text;
+		string _text;
+		public string text
+		{
+			get { return _text; }
+			set
+			{
+				if (value != _text) PlayerLoop.Log("text " + name + ": " + (value ?? "").Replace("\n", " / "));
+				_text = value;
+			}
+		}
 	}
 }
