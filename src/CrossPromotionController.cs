@@ -136,7 +136,7 @@ public class CrossPromotionController : MonoBehaviour
 				xmlSingleFileConfigUrl = CrossPromotionSettings.SINGLE_CONFIGFILE_URL;
 				WWW wwwDummy = new WWW(xmlSingleFileConfigUrl);
 				yield return new WaitForSeconds(2f);
-				CrossPromotionSettings.isOnline = wwwDummy.error == null;
+				CrossPromotionSettings.isOnline = wwwDummy.isDone && wwwDummy.error == null;
 			}
 		}
 		
@@ -175,7 +175,7 @@ public class CrossPromotionController : MonoBehaviour
 	{
 		string _singleFileConfigUrl = "config";
 		string _xmlUnparsedConfig = string.Empty;
-		int currentDate = DateTime.Now.Year + DateTime.Now.DayOfYear;
+		int currentDate = (int)(DateTime.Now.Ticks / TimeSpan.TicksPerDay);
 		int lastDateOnline = PlayerPrefs.GetInt("lastDateOnline");
 		int maxAge = 7;
 		bool maxKeyDefined = true;
@@ -210,14 +210,21 @@ public class CrossPromotionController : MonoBehaviour
 					if(delimt[i].Contains("max-age"))
 					{
 						string[] maxageVal = delimt[i].Split('=');
-						maxAge = int.Parse(maxageVal[1]);
+						maxAge = int.Parse(maxageVal[1]) / (24 * 60 * 60);
 						break;
 					}
 				}
 			}
 				
-			_xmlUnparsedConfig = wwwConfig.text;
-		}else
+			if(wwwConfig.error == null)
+				_xmlUnparsedConfig = wwwConfig.text;
+			else
+			{
+				getConfigFile = false;
+				_singleFileConfigUrl = "config";
+			}
+		}
+		if(_xmlUnparsedConfig == string.Empty)
 		{
 			if(!CrossPromotionSettings.DEBUG_FORCE_LOCALRESOURCES)
 			{
@@ -601,9 +608,10 @@ public class CrossPromotionController : MonoBehaviour
 			WWW    _www = new WWW(_xmlUrl);
 			yield return _www;
 
-			xmlUnparsed  = _www.text;
+			if(_www.error == null)
+				xmlUnparsed  = _www.text;
 			
-			if(CrossPromotionSettings.isUpdatingContent)
+			if(CrossPromotionSettings.isUpdatingContent && _www.error == null)
 			{
 				XDocument _xmlDoc = XDocument.Parse(xmlUnparsed);
 				
@@ -611,7 +619,8 @@ public class CrossPromotionController : MonoBehaviour
 				_xmlDoc.Save(Application.persistentDataPath  + "/" + _xmlOffline + ".xml");
 			}
 			
-		}else
+		}
+		if(xmlUnparsed == string.Empty)
 		{
 			if(!CrossPromotionSettings.DEBUG_FORCE_LOCALRESOURCES)
 			{

@@ -139,7 +139,9 @@ public class Helpers : MonoBehaviour
     void Update()
     {
         // This is recomputed every frame, so a screen size or orientation change is picked up
-        // without any other call.
+        // without any other call. Without the overlay camera's stage Start set nothing up.
+        if (stage == null)
+            return;
         calcAspectOffsets();
         
         if(bShowingHint)
@@ -342,7 +344,7 @@ public class Helpers : MonoBehaviour
 
         for(int i=0; i<arr.Length; ++i)
         {
-            int r = (int)(range * UnityEngine.Random.value);
+            int r = Mathf.Min((int)(range * UnityEngine.Random.value), range - 1);
             // On a collision, this takes the lowest unused value instead of redrawing, so the loop
             // always ends after one draw per element.
             if(used[r]==true)

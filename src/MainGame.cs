@@ -818,7 +818,7 @@ public class MainGame : MonoBehaviour
                 MovieClip mcv = mcCurrentAct.getChildByName("mc_version") as MovieClip;
 				mcv.gotoAndStop("act_start");
 
-                if(mcv.currentLabel == "ver01")
+                if(currentActVersion == 1)
                 {
                     mcv.setFrameLabel("ver02");
                     currentActVersion = 2;

@@ -92,9 +92,9 @@ public class TouchManager : MonoBehaviour {
 							touchable.OnPressed(touch);
 						}
 
-						// A touchable hit again is added again, so it can appear in the list more
-						// than once.
-						_touches.Add(touch);
+						// A touchable hit again is already listed, so only a new press is added.
+						if(firstTime)
+							_touches.Add(touch);
 
 					}
 				}

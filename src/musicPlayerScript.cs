@@ -136,7 +136,7 @@ public class musicPlayerScript : MonoBehaviour {
 		{
 			// 0.2 second ramp: at 60 fps each frame adds about 0.083, reaching 1 after 12 frames.
 			musicFadeUp += (Time.deltaTime/0.2f);
-			// Fade-in peaks at 0.79 while fade-out starts from 1, so a fade-out first jumps up.
+			// Fade-in peaks at 0.79, where the fade-out starts.
 			musicAudio.volume = Mathf.Lerp(0,0.79f,musicFadeUp);
 			
 			if(!musicAudio.isPlaying)
@@ -147,7 +147,7 @@ public class musicPlayerScript : MonoBehaviour {
 		if((double)musicFadeDown < 1.0d)
 		{
 			musicFadeDown += (Time.deltaTime/0.2f);
-			musicAudio.volume = Mathf.Lerp(1,0,musicFadeDown);
+			musicAudio.volume = Mathf.Lerp(0.79f,0,musicFadeDown);
 		}
 		
 		// Silenced whenever the cross promotion controller sleeps, overriding both fades.

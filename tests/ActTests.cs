@@ -64,14 +64,15 @@ public class ActTests : Play
 		MovieClip act = StartAct("mc_btn_elefant_ACT_01", "mc_enter_elefant/mc_btn_elefant_ACT_01");
 		Do("wait 0.1");
 		int poses = Field<int>(game, "actorPoseVer");
-		Assert.True(poses > 1);
+		Assert.True(poses > 2);
 		MovieClip version = (MovieClip)act.getChildByName("mc_version");
 		for (int i = 1; i < poses; i++)
 		{
+			string shown = version.currentLabel;
 			string seen = Do("tap " + act.name);
 			Assert.Contains("sound: click", seen);
 			Assert.DoesNotContain("anim mc_elefant_stejl_klovn", seen);
-			Assert.Equal("ver02", version.currentLabel);
+			Assert.NotEqual(shown, version.currentLabel);
 		}
 		Assert.Contains("anim mc_elefant_stejl_klovn", Do("tap " + act.name));
 	}

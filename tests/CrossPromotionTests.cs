@@ -8,7 +8,7 @@ public class CrossPromotionTests : Play
 	[Fact]
 	public void ADownloadedConfigIsCachedForItsMaxAge()
 	{
-		using (ConfigServer server = new ConfigServer(0, 5))
+		using (ConfigServer server = new ConfigServer(0, 5 * 24 * 60 * 60))
 		{
 			Host.Boot(server.ConfigUrl);
 			string seen = Do("wait 4");
@@ -28,6 +28,16 @@ public class CrossPromotionTests : Play
 			Host.Boot(server.ConfigUrl);
 			Do("wait 4");
 			Assert.Equal(5, server.ConfigRequests);
+
+			int lastDateOnline = PlayerPrefs.GetInt("lastDateOnline") - 6;
+			PlayerPrefs.SetInt("lastDateOnline", lastDateOnline);
+			Host.Boot(server.ConfigUrl);
+			Do("wait 1");
+			server.Dispose();
+			seen = Do("wait 4");
+			Assert.Contains(" infoXmlUrl: " + server.ConfigUrl.Replace("config.xml", "info.xml"), seen);
+			Assert.Equal(lastDateOnline, PlayerPrefs.GetInt("lastDateOnline"));
+			Assert.StartsWith("About the circus", Find<TextMesh>("gob_informationMenu_entry0").text);
 		}
 	}
 

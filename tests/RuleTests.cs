@@ -20,6 +20,15 @@ public class TouchTests : Play
 	}
 
 	[Fact]
+	public void ATouchableHitThroughTwoOfItsCollidersIsReleasedOnce()
+	{
+		Start("CinemaScene", "wait 5");
+		GameObject.Find("arrowBtn").AddComponent<BoxCollider>().size = new Vector3(50, 50, 10);
+		string seen = Do("tap arrowBtn", "wait 2");
+		Assert.Equal(1, seen.Split("anim arrowBtn: release").Length - 1);
+	}
+
+	[Fact]
 	public void HitsAreOrderedNearestFirst()
 	{
 		RaycastHit[] hits = { new RaycastHit { distance = 3 }, new RaycastHit { distance = 1 }, new RaycastHit { distance = 2 } };

@@ -59,6 +59,7 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public static float Min(float a, float b) { return Math.Min(a, b); }
+		public static int Min(int a, int b) { return Math.Min(a, b); }
 		public static float Max(float a, float b) { return Math.Max(a, b); }
 		public static float Clamp01(float v) { return Math.Max(0f, Math.Min(1f, v)); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
