@@ -359,9 +359,7 @@ public class CrossPromotionController : MonoBehaviour
 		{
 			return;
 		}
-		{
-			mcSplashBanner.gotoAndStop("splash_appear");
-		}
+		mcSplashBanner.gotoAndStop("splash_appear");
 	}
 	
 	////////// UPDATE

@@ -120,7 +120,7 @@ public class EatingCharacterController : Touchable {
 		if (_character.currentFrameLabel == "EatMe")
 		{
 			// Steps one frame back from the "EatMe" label.
-			_character.gotoAndStop( (_character.curFrame - 1) );
+			_character.gotoAndStop( _character.curFrame - 1 );
 		}
 	}
 	

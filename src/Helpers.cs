@@ -363,11 +363,10 @@ public class Helpers : MonoBehaviour
     // Add button event to children movie clip
     public MovieClip addBtnEvent(MovieClip mc, int frameNo, string childName, string eventType, EventDispatcher.EventCallback callbackName, bool resetFirstFrame = false, bool disableLoop = false)
     {
-        MovieClip btn = new MovieClip();
         // The child exists only on some frames, so the parent must be on frameNo before the
         // lookup.
         mc.gotoAndStop(frameNo);
-        btn = mc.getChildByName(childName) as MovieClip;
+        MovieClip btn = mc.getChildByName(childName) as MovieClip;
         
         if(disableLoop)
             btn.looping = false;
@@ -382,9 +381,8 @@ public class Helpers : MonoBehaviour
     
     public MovieClip getChild(string childName, MovieClip mcParent, int frameNo, bool disableLoop = false)
     {
-        MovieClip child = new MovieClip();
         mcParent.gotoAndStop(frameNo);
-        child = mcParent.getChildByName(childName) as MovieClip;
+        MovieClip child = mcParent.getChildByName(childName) as MovieClip;
         child.stop();
         
         // Stop infinite loops in child animation clips

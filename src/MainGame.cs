@@ -350,7 +350,6 @@ public class MainGame : MonoBehaviour
 
         // Peeking
 
-        mcIndgang = new MovieClip();
         mcIndgang = mcArenaLevel.getChildByName("indgang_mc") as MovieClip;
         mcIndgang.gotoAndStop(1);
         mcIndgang.looping = false;
@@ -860,8 +859,6 @@ public class MainGame : MonoBehaviour
         
         MovieClip mcVersion = mc.getChildByName("mc_version") as MovieClip;
 
-        MovieClip mcActor = new MovieClip();
-
         if (currentActVersion == 1)
         {
             mcVersion.setFrameLabel("ver01");
@@ -873,7 +870,7 @@ public class MainGame : MonoBehaviour
             mcVersion.stop();
         }
 
-        mcActor = mcVersion.getChildByName(symbolName2) as MovieClip;
+        MovieClip mcActor = mcVersion.getChildByName(symbolName2) as MovieClip;
         mcActor.gotoAndPlay(1);
 
         mc.x = currentPos.x;
@@ -999,7 +996,7 @@ public class MainGame : MonoBehaviour
 
 		currentActVersion = Random.Range (1, 3);
 
-        MovieClip swingAnim = new MovieClip();
+        MovieClip swingAnim;
         MovieClip mcv = mcCurrentAct.getChildByName("mc_version") as MovieClip;
         if (currentActVersion == 1)
         {
@@ -2209,10 +2206,8 @@ public class MainGame : MonoBehaviour
             ActorInfo ai;
             ai.sPeekLabel = asPeekLabels[i];
 
-            ai.mcActor = new MovieClip();
-
             // Get Indgang and
-            ai.mcActor = (MovieClip)helpers.getChild(asActorNames[i], mcIndgang, aiActorFrames[i], true);
+            ai.mcActor = helpers.getChild(asActorNames[i], mcIndgang, aiActorFrames[i], true);
 
             // For enterClip
             //
@@ -2227,14 +2222,13 @@ public class MainGame : MonoBehaviour
 
     private void randomizeGuestsTicket()
     {
-        MovieClip mcTmp = new MovieClip();
+        MovieClip mcTmp;
         aMcRandomGuests = new MovieClip[3];
         aAudience = new AudienceInfo[asGuestNames.Length];
 
         for (int j = 0; j < aAudience.Length; j++)
         {
-            AudienceInfo inf;
-			inf = new AudienceInfo ();
+            AudienceInfo inf = new AudienceInfo ();
             sTmp = asGuestNames[j].Replace("ticket", "applause");
             inf.sName = sTmp;
             inf.enabled = false;

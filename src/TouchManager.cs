@@ -101,14 +101,12 @@ public class TouchManager : MonoBehaviour {
 			}
 		}
 
-		List<TouchData> newTouches = _touches;
+		for(int i = 0;i < _touches.Count ;i++){
 
-		for(int i = 0;i < newTouches.Count ;i++){
-
-			if(newTouches[i].UtilTouch.GetUp()){
-				EndTouch(newTouches[i]);
+			if(_touches[i].UtilTouch.GetUp()){
+				EndTouch(_touches[i]);
 				// Step back after removal so the next element isn't skipped.
-				newTouches.Remove(newTouches[i]);
+				_touches.Remove(_touches[i]);
 				i--;
 			}
 		}

@@ -19,8 +19,7 @@ public class dragButton : MonoBehaviour
 	
 	void Start()
 	{
-		GameObject cameraObj;
-		cameraObj = GameObject.Find("CrossPromotionCamera");
+		GameObject cameraObj = GameObject.Find("CrossPromotionCamera");
 		cam = cameraObj.GetComponent("Camera") as Camera;
 	}
 	

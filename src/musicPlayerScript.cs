@@ -132,7 +132,7 @@ public class musicPlayerScript : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
-		if((double)musicFadeUp < 1.0d)
+		if(musicFadeUp < 1)
 		{
 			// 0.2 second ramp: at 60 fps each frame adds about 0.083, reaching 1 after 12 frames.
 			musicFadeUp += (Time.deltaTime/0.2f);
@@ -144,7 +144,7 @@ public class musicPlayerScript : MonoBehaviour {
 				
 		}
 		
-		if((double)musicFadeDown < 1.0d)
+		if(musicFadeDown < 1)
 		{
 			musicFadeDown += (Time.deltaTime/0.2f);
 			musicAudio.volume = Mathf.Lerp(0.79f,0,musicFadeDown);
