@@ -109,10 +109,10 @@ public class AnimalsScene : SceneBase
 		print( "OnFoodPressed()-.." );
 		PartyFood food = t.GetComponent<PartyFood>();
 
-		List<EatingCharacterController> animalsFoodAvaliable =
+		List<EatingCharacterController> interestedAnimals =
 			_animals.Where( x => x.Likes( food.FoodName ) ).ToList();
 
-		foreach (EatingCharacterController animal in animalsFoodAvaliable)
+		foreach (EatingCharacterController animal in interestedAnimals)
 		{
 			animal.ShowOpenMouthAnimation();
 		}
@@ -175,7 +175,7 @@ public class AnimalsScene : SceneBase
 	/// is set. Bite sounds pass useExtraAudio so they do not cut off the animal sounds.
 	/// </summary>
 	public void SearchForSound( string nameOfSound, bool playDelayed, float delay, bool randomize, bool loop, bool useExtraAudio = false ){
-		AudioClip[] newPak;
+		AudioClip[] matchingClips;
 		int numbOfAudio = 0;
 		
 		for(int i = 0; i<soundEfx.Length; i++){	
@@ -183,12 +183,12 @@ public class AnimalsScene : SceneBase
 				numbOfAudio++;
 			}
 		}
-		newPak = new AudioClip[numbOfAudio];
+		matchingClips = new AudioClip[numbOfAudio];
 		
 		int innerCount = 0;
 		for(int i = 0; i<soundEfx.Length; i++){	
 			if(soundEfx[i].name.Contains(nameOfSound)){	
-				newPak[innerCount] = soundEfx[i];
+				matchingClips[innerCount] = soundEfx[i];
 				innerCount++;
 			}
 		}
@@ -212,9 +212,9 @@ public class AnimalsScene : SceneBase
 			
 			// As in MainMenu, Random.Range excludes innerCount, so any match can be picked.
 			if(randomize)
-			sfxAudio.clip = newPak[UnityEngine.Random.Range(0,innerCount)];
+			sfxAudio.clip = matchingClips[UnityEngine.Random.Range(0,innerCount)];
 			else
-			sfxAudio.clip = newPak[0];
+			sfxAudio.clip = matchingClips[0];
 			
 			if(playDelayed){
 	    		sfxAudio.PlayDelayed(delay);
@@ -234,9 +234,9 @@ public class AnimalsScene : SceneBase
 					sfxAudioTwo.loop = false;
 				
 				if(randomize)
-				sfxAudioTwo.clip = newPak[UnityEngine.Random.Range(0,innerCount)];
+				sfxAudioTwo.clip = matchingClips[UnityEngine.Random.Range(0,innerCount)];
 				else
-				sfxAudioTwo.clip = newPak[0];
+				sfxAudioTwo.clip = matchingClips[0];
 				
 				if(playDelayed){
 	    			sfxAudioTwo.PlayDelayed(delay);
@@ -253,9 +253,9 @@ public class AnimalsScene : SceneBase
 					sfxAudioThree.loop = false;
 				
 				if(randomize)
-				sfxAudioThree.clip = newPak[UnityEngine.Random.Range(0,innerCount)];
+				sfxAudioThree.clip = matchingClips[UnityEngine.Random.Range(0,innerCount)];
 				else
-				sfxAudioThree.clip = newPak[0];
+				sfxAudioThree.clip = matchingClips[0];
 				
 				if(playDelayed){
 	    			sfxAudioThree.PlayDelayed(delay);

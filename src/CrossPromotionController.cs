@@ -134,9 +134,9 @@ public class CrossPromotionController : MonoBehaviour
 			}else
 			{
 				xmlSingleFileConfigUrl = CrossPromotionSettings.SINGLE_CONFIGFILE_URL;
-				WWW wwwDummy = new WWW(xmlSingleFileConfigUrl);
+				WWW wwwProbe = new WWW(xmlSingleFileConfigUrl);
 				yield return new WaitForSeconds(2f);
-				CrossPromotionSettings.isOnline = wwwDummy.isDone && wwwDummy.error == null;
+				CrossPromotionSettings.isOnline = wwwProbe.isDone && wwwProbe.error == null;
 			}
 		}
 		
@@ -204,12 +204,12 @@ public class CrossPromotionController : MonoBehaviour
 			string maxAgeFromHeader = string.Empty;
 			if(wwwConfig.responseHeaders.TryGetValue("CACHE-CONTROL", out maxAgeFromHeader))
 			{
-				string[] delimt = maxAgeFromHeader.Split(',');
-				for(int i = 0;i < delimt.Length;i++)
+				string[] directives = maxAgeFromHeader.Split(',');
+				for(int i = 0;i < directives.Length;i++)
 				{
-					if(delimt[i].Contains("max-age"))
+					if(directives[i].Contains("max-age"))
 					{
-						string[] maxageVal = delimt[i].Split('=');
+						string[] maxageVal = directives[i].Split('=');
 						maxAge = int.Parse(maxageVal[1]) / (24 * 60 * 60);
 						break;
 					}
@@ -233,10 +233,10 @@ public class CrossPromotionController : MonoBehaviour
 					string filepath = Application.persistentDataPath + "/config.xml";
 					if(File.Exists(filepath))
 					{
-						XmlDocument localeConfig = new XmlDocument();
-						localeConfig.XmlResolver = null;
-						localeConfig.Load(filepath);
-						_xmlUnparsedConfig = localeConfig.InnerXml;
+						XmlDocument localConfig = new XmlDocument();
+						localConfig.XmlResolver = null;
+						localConfig.Load(filepath);
+						_xmlUnparsedConfig = localConfig.InnerXml;
 					}else
 					{
 						print(" Couldn't find local config file (" + Application.persistentDataPath  + "/config.xml), loading config.xml included in build");
@@ -473,8 +473,8 @@ public class CrossPromotionController : MonoBehaviour
 	private void showKilldialog()
 	{
 		CrossPromotionSettings.isActive = true;
-		killMenu kMC = gobKillDialog.GetComponent("killMenu") as killMenu;
-		kMC.openKillDialog(killText);
+		killMenu killMenuComp = gobKillDialog.GetComponent("killMenu") as killMenu;
+		killMenuComp.openKillDialog(killText);
 	}
 	
 	private void onKillDialogClose()

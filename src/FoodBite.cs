@@ -82,8 +82,8 @@ public class FoodBite : MonoBehaviour {
 			if(prevPos.x < transform.position.x)dist *= -1;
 
 			// Example: a 50 unit move in one frame pushes the spring by 0.5 degrees of velocity.
-			float frc = 0.01f * dist;
-			float rotVal = rotSpring.updateIt(frc);
+			float force = 0.01f * dist;
+			float rotVal = rotSpring.updateIt(force);
 
 			transform.localRotation = Quaternion.Euler(0,0,rotVal);
 

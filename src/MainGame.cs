@@ -420,8 +420,8 @@ public class MainGame : MonoBehaviour
             // Each frame, cancels the content offset in content-space units so the slide stays
             // fixed against the screen. For example, an offset of 120 at scale 2 places it at x =
             // -60.
-            selActSliX = -1.0f * Helpers.Instance.contentOffSet / Helpers.Instance.scale;
-            mcSelectActorSlide.x = selActSliX;
+            selectActorSlideX = -1.0f * Helpers.Instance.contentOffSet / Helpers.Instance.scale;
+            mcSelectActorSlide.x = selectActorSlideX;
 
         }
         switch (gameState)
@@ -748,9 +748,9 @@ public class MainGame : MonoBehaviour
 
 
 			// get the other and play it
-            MovieClip mcTmp2 = mcVersion.getChildByName("mc_ver_02") as MovieClip;
-			mcTmp2.gotoAndPlay (1);
-			StartCoroutine (lineDanceBalance (mcTmp2));
+            MovieClip mcVer02 = mcVersion.getChildByName("mc_ver_02") as MovieClip;
+			mcVer02.gotoAndPlay (1);
+			StartCoroutine (lineDanceBalance (mcVer02));
 		}
 
 
@@ -1052,7 +1052,7 @@ public class MainGame : MonoBehaviour
     }
 
     private void SearchForSound(string nameOfSound, bool playDelayed, float delay,bool randomize,bool loop,bool useExtraAudio = false){
-		int clipLength = 0;
+		int clipCount = 0;
 		int currentClip = 0;
 		
 		// Collects every clip whose name contains nameOfSound, so short names also match longer
@@ -1060,11 +1060,11 @@ public class MainGame : MonoBehaviour
 		// clipArray empty, and indexing it then throws.
 		for(int i = 0; i < soundEfx.Length; i++){
 			if(soundEfx[i].name.Contains(nameOfSound)){
-				clipLength += 1;
+				clipCount += 1;
 			}
 		}
 		
-		AudioClip[] clipArray = new AudioClip[clipLength];
+		AudioClip[] clipArray = new AudioClip[clipCount];
 
 		for(int i = 0; i < soundEfx.Length; i++){
 			if(soundEfx[i].name.Contains(nameOfSound)){
@@ -1325,15 +1325,15 @@ public class MainGame : MonoBehaviour
         StartCoroutine(helpers.playFrameLabel("up", mc));
     }
 
-    private float selActSliX;
+    private float selectActorSlideX;
     private IEnumerator ActorSelectionSlideIn()
     {
 
         // This initial x is overwritten by Update on the next frame; it only sets the first frame
         // of "animIn".
-        selActSliX = scalxxx * Helpers.Instance.contentOffSet;
+        selectActorSlideX = scalxxx * Helpers.Instance.contentOffSet;
         mcSelectActorSlide.gotoAndPlay("animIn");
-        mcSelectActorSlide.x = selActSliX;
+        mcSelectActorSlide.x = selectActorSlideX;
 
         while (mcSelectActorSlide.currentLabel == "animIn")
         {
@@ -1367,7 +1367,7 @@ public class MainGame : MonoBehaviour
 		
         
         mcSelectActorSlide.gotoAndPlay("animOut");
-        mcSelectActorSlide.x = selActSliX;
+        mcSelectActorSlide.x = selectActorSlideX;
         gameState = eGameState.ActorEntering;
         mcArenaAudience.setFrameLabel("enter_arena");
         StartCoroutine("actorEntering");

@@ -38,8 +38,8 @@ public class MainMenu : MonoBehaviour
     public FlashMovieClip TVButtonHolder;
 
     private bool isstarting = false;
-    private bool isstartinganimali = false;
-    private bool isdoing = false;
+    private bool isstartinganimals = false;
+    private bool isstartingcinema = false;
 
     private void Awake()
     {
@@ -141,7 +141,7 @@ public class MainMenu : MonoBehaviour
     /// </summary>
     private void SearchForSound(string nameOfSound, bool playDelayed, float delay, bool randomize, bool pitchShift)
     {
-        AudioClip[] newPak;
+        AudioClip[] matchingClips;
         int numbOfAudio = 0;
 
         // The first pass counts the matches so the array can be sized exactly; the second pass
@@ -153,14 +153,14 @@ public class MainMenu : MonoBehaviour
                 numbOfAudio++;
             }
         }
-        newPak = new AudioClip[numbOfAudio];
+        matchingClips = new AudioClip[numbOfAudio];
 
         int innerCount = 0;
         for (int i = 0; i < soundBtnEfx.Length; i++)
         {
             if (soundBtnEfx[i].name.Contains(nameOfSound))
             {
-                newPak[innerCount] = soundBtnEfx[i];
+                matchingClips[innerCount] = soundBtnEfx[i];
                 innerCount++;
             }
         }
@@ -178,13 +178,13 @@ public class MainMenu : MonoBehaviour
         // or 2.
         if (randomize)
         {
-            btnEfxAudio.clip = newPak[UnityEngine.Random.Range(0, innerCount)];
+            btnEfxAudio.clip = matchingClips[UnityEngine.Random.Range(0, innerCount)];
         }
         else
         {
             // With no clip whose name contains nameOfSound the array is empty and this indexing
             // throws.
-            btnEfxAudio.clip = newPak[0];
+            btnEfxAudio.clip = matchingClips[0];
         }
 
         if (playDelayed)
@@ -242,15 +242,15 @@ public class MainMenu : MonoBehaviour
     IEnumerator seqStartAnimals()
     {
         // A second tap on animalsAll while the sequence runs would otherwise load the level twice.
-        if(isstartinganimali) yield break;
+        if(isstartinganimals) yield break;
 
-        isstartinganimali = true;
+        isstartinganimals = true;
 
         if (CrossPromotionController.Instance != null)
         {
             if (CrossPromotionController.Instance.IsActive || CrossPromotionController.Instance.IsSleeping)
             {
-                isstartinganimali = false;
+                isstartinganimals = false;
                 yield break;
             }
         }
@@ -267,7 +267,7 @@ public class MainMenu : MonoBehaviour
         CapeAnalytics.LogEvent("Animals Scene Started");
         Application.LoadLevel("animals");
 
-        isstartinganimali = false;
+        isstartinganimals = false;
     }
 
     private void eventSun(CEvent e)
@@ -404,9 +404,10 @@ public class MainMenu : MonoBehaviour
 
     IEnumerator TVenterSeq()
     {
-        // isdoing blocks repeat taps on the TV while its touch animation and scene load run.
-        if(isdoing) yield break;
-        isdoing = true;
+        // isstartingcinema blocks repeat taps on the TV while its touch animation and scene load
+        // run.
+        if(isstartingcinema) yield break;
+        isstartingcinema = true;
 
         // The touch animation plays to the end before the holder exits and the cinema scene loads.
         TVButton.play("touch");                       
@@ -420,18 +421,18 @@ public class MainMenu : MonoBehaviour
 
         if (CrossPromotionController.Instance != null)
         {
-            // If the panel is open or asleep the sequence stops here and clears isdoing, so a
-            // later TV tap works.
+            // If the panel is open or asleep the sequence stops here and clears isstartingcinema, so
+            // a later TV tap works.
             if (CrossPromotionController.Instance.IsActive || CrossPromotionController.Instance.IsSleeping)
             {
-                isdoing = false;
+                isstartingcinema = false;
                 yield break;
             }
             CrossPromotionController.Instance.Hide();
         }
         yield return new WaitForSeconds(0.4f);
         Application.LoadLevel("CinemaScene");
-        isdoing = false;
+        isstartingcinema = false;
     }
 
     private void initOutroButtons()

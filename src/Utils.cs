@@ -67,7 +67,7 @@ public class Utils : MonoBehaviour {
 	/// <summary>
 	/// Editor mouse input reuses this one instance for every press.
 	/// </summary>
-	static UtilTouch mtouch = new UtilTouch();
+	static UtilTouch mouseTouch = new UtilTouch();
 	
 	void Start () {
 		
@@ -116,7 +116,7 @@ public class Utils : MonoBehaviour {
 	{		
 		if(Utils.REMOTETESTING == false && Application.isEditor)
 		{
-			return mtouch;
+			return mouseTouch;
 		}else
 		{
 			UtilTouch ut = new UtilTouch();
@@ -148,15 +148,15 @@ public class Utils : MonoBehaviour {
 	//the higher the _degree of randomness is, the more the results will be closer to the middle of the range
 	public static float niceRanRange(float _min, float _max, int _degree)
 	{
-		float tempVar = 0;
+		float sum = 0;
 		
 		for(int i = 0; i < _degree; i++)
 		{
-			tempVar += UnityEngine.Random.Range(_min, _max);
+			sum += UnityEngine.Random.Range(_min, _max);
 		}
 		
 		// Example: averaging two draws in 0..10 makes 5 likelier than 0 or 10; _degree 0 divides
 		// by zero.
-		return tempVar/_degree;
+		return sum/_degree;
 	}
 }
