@@ -1473,7 +1473,7 @@ public class MainGame : MonoBehaviour
 
 		// asTmp is always new here, so each name is built from the actor prefix plus "01" to "03".
 		// If no actor name matches, the prefix stays empty.
-		for (int i = 0; i < 3; i++) {
+		for (int i = 0; i < asTmp.Length; i++) {
 			if (asTmp [i] == null)
 				asTmp [i] = sTmp + "0" + (i + 1).ToString ();
             // Each act button gets two listeners. MOUSE_UP starts the act and MOUSE_DOWN only
@@ -2092,7 +2092,7 @@ public class MainGame : MonoBehaviour
 
         // Set applausers
         mcArenaAudience.setFrameLabel("peek");
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < aAudience.Length; i++)
         {
             mcTmp = mcAudienceLevel.getChildByName(aAudience[i].sName) as MovieClip;
 			mcTmp.visible = aAudience[i].enabled;
@@ -2145,7 +2145,7 @@ public class MainGame : MonoBehaviour
         // replace anticipational styles accordingly
         mcArenaAudience.setFrameLabel("end");
         MovieClip mcCrowdEnd = mcArenaAudience.getChildByName("mc_arena_crowd_end") as MovieClip ;
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < aAudience.Length; i++)
         {
             string sTmp = aAudience[i].sName.Replace("applause", "anticipation");
             MovieClip mc = mcCrowdEnd.getChildByName(sTmp) as MovieClip;
@@ -2201,7 +2201,7 @@ public class MainGame : MonoBehaviour
         // Builds the six actor entries in asActorNames order. Each actor clip is looked up on its
         // own frame of the entrance clip (aiActorFrames), and the entrance clip is then rewound to
         // frame 1.
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < asActorNames.Length; i++)
         {
             ActorInfo ai;
             ai.sPeekLabel = asPeekLabels[i];
@@ -2236,11 +2236,11 @@ public class MainGame : MonoBehaviour
         }
 
         int[] iRNG = new  int[3];
-        // Chooses 3 of the 4 guests, presumably without repeats given the helper's name. Only
-        // their audience entries are enabled, so the applause and anticipation crowds show the
-        // chosen guests and dummies in the other slots.
+        // Chooses 3 of the 4 guests without repeats. Only their audience entries are enabled, so
+        // the applause and anticipation crowds show the chosen guests and dummies in the other
+        // slots.
         Helpers.uniqueRandom(ref iRNG, asGuestNames.Length);
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < iRNG.Length; i++)
         {
             Debug.Log("Random Guest: " + asGuestNames[iRNG[i]] + ", idx: "+ iRNG[i]);
             mcTmp = mcTicketLevel.getChildByName(asGuestNames[iRNG[i]]) as MovieClip;
@@ -2264,7 +2264,7 @@ public class MainGame : MonoBehaviour
     }
     private void randomizeGuestsArena() {
 
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < aAudience.Length; i++)
         {
 			
             sTmp = aAudience[i].sName.Replace("applause", "anticipation");
