@@ -607,14 +607,16 @@ public class CrossPromotionController : MonoBehaviour
 			yield return _www;
 
 			if(_www.error == null)
+			{
 				xmlUnparsed  = _www.text;
 			
-			if(CrossPromotionSettings.isUpdatingContent && _www.error == null)
-			{
-				XDocument _xmlDoc = XDocument.Parse(xmlUnparsed);
+				if(CrossPromotionSettings.isUpdatingContent)
+				{
+					XDocument _xmlDoc = XDocument.Parse(xmlUnparsed);
 				
-				print(" Saving file: " + Application.persistentDataPath  + "/" + _xmlOffline + ".xml");
-				_xmlDoc.Save(Application.persistentDataPath  + "/" + _xmlOffline + ".xml");
+					print(" Saving file: " + Application.persistentDataPath  + "/" + _xmlOffline + ".xml");
+					_xmlDoc.Save(Application.persistentDataPath  + "/" + _xmlOffline + ".xml");
+				}
 			}
 			
 		}

@@ -90,11 +90,9 @@ public class TouchManager : MonoBehaviour {
 							touchable.OnUpdated(touch);
 						}else{
 							touchable.OnPressed(touch);
-						}
-
-						// A touchable hit again is already listed, so only a new press is added.
-						if(firstTime)
+							// A touchable hit again is already listed, so only a new press is added.
 							_touches.Add(touch);
+						}
 
 					}
 				}
